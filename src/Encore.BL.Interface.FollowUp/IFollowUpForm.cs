@@ -1,0 +1,37 @@
+using Encore.DataContainers;
+using Encore.BL.Infrastructure;
+using Microsoft.Practices.EnterpriseLibrary.Validation;
+
+namespace Encore.BL.Interface.FollowUp
+{
+    /// <summary>
+    /// Business object of FollowUp data.
+    /// </summary>
+    public abstract class IFollowUpForm : BusinessObject<FollowUpData>
+    {
+        /// <summary>
+        /// Loads by interaction.
+        /// </summary>
+        public abstract void LoadByInteraction(int interactionID);
+
+        /// <summary>
+        /// Loads the patient's latest.
+        /// </summary>
+        public abstract void LoadByPatient(int patientID);
+
+        /// <summary>
+        /// Saves this instance under the logged-in user's name.
+        /// </summary>
+        public abstract ValidationResults Save();
+
+        /// <summary>
+        /// Saves this instance under the user's name.
+        /// </summary>
+        public abstract ValidationResults Save(string userName);
+
+        /// <summary>
+        /// Gets the calculated score.
+        /// </summary>
+        public abstract int Score { get; }
+    }
+}

@@ -1,0 +1,32 @@
+using Encore.DataContainers;
+using Encore.BL.Infrastructure;
+using Microsoft.Practices.EnterpriseLibrary.Validation;
+
+namespace Encore.BL.Interface.PhoneInCompliance
+{
+    /// <summary>
+    /// Business object of PhoneInCompliance data.
+    /// </summary>
+    public abstract class IPhoneInCompliance : BusinessObject<PhoneInComplianceData>
+    {
+        /// <summary>
+        /// Loads by interaction.
+        /// </summary>
+        public abstract void LoadByInteractionID(int interactionID);
+
+        /// <summary>
+        /// Loads the patient's data.
+        /// </summary>
+        public abstract void LoadByPatient(int patientID);
+
+        /// <summary>
+        /// Saves this instance under the logged-in user's name.
+        /// </summary>
+        public abstract ValidationResults Save();
+
+        /// <summary>
+        /// Saves this instance under the user's name.
+        /// </summary>
+        public abstract ValidationResults Save(string userName);
+    }
+}

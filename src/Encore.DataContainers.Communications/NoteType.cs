@@ -1,0 +1,11 @@
+namespace Encore.DataContainers.Communications
+{
+    /// <summary>
+    /// Types of note.
+    /// </summary>
+    public enum NoteType
+    {
+        Clinical,
+        ClinicalCare
+    }
+}

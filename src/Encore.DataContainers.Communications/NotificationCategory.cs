@@ -1,0 +1,10 @@
+namespace Encore.DataContainers.Communications
+{
+    /// <summary>
+    /// Categories of notification.
+    /// </summary>
+    public enum NotificationCategory
+    {
+        Clinical
+    }
+}

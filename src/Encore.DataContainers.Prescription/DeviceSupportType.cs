@@ -1,0 +1,11 @@
+namespace Encore.DataContainers.Prescription
+{
+    /// <summary>
+    /// How a device is supported.
+    /// </summary>
+    public enum DeviceSupportType
+    {
+        Modem,
+        OutSideEncore
+    }
+}

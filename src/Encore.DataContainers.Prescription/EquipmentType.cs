@@ -1,0 +1,13 @@
+namespace Encore.DataContainers.Prescription
+{
+    /// <summary>
+    /// Types of equipment.
+    /// </summary>
+    public enum EquipmentType
+    {
+        Device,
+        Mask,
+        Humidifier,
+        Accessory
+    }
+}

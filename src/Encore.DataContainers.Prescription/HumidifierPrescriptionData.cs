@@ -1,0 +1,9 @@
+namespace Encore.DataContainers.Prescription
+{
+    /// <summary>
+    /// Data container of a humidifier prescription.
+    /// </summary>
+    public class HumidifierPrescriptionData : PrescriptionData
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Encore.DataContainers.Security
+{
+    /// <summary>
+    /// Roles of an Encore user.
+    /// </summary>
+    public enum EncoreRoleType
+    {
+        SleepPhysician,
+        Clinician
+    }
+}

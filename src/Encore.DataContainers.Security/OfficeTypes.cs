@@ -1,0 +1,11 @@
+namespace Encore.DataContainers.Security
+{
+    /// <summary>
+    /// Types of office.
+    /// </summary>
+    public enum OfficeTypes
+    {
+        Standard,
+        PersonalCareAccount
+    }
+}

@@ -1,0 +1,10 @@
+namespace Encore.DataContainers
+{
+    /// <summary>
+    /// Types of interaction.
+    /// </summary>
+    public enum InteractionTypes
+    {
+        FOSQ
+    }
+}
