@@ -1058,7 +1058,7 @@ namespace Encore.BL.TherapyData
                             // Decimal values are formatted with one decimal digit in a fixed culture
                             // so that the checksum does not depend on how the pressure value was formatted
 
-                            string resultString = string.Format("{0:0.0}", Convert.ToDecimal(theSetting.CurrentValue, ci.NumberFormat).ToString(ci.NumberFormat));
+                            string resultString = string.Format(ci, "{0:0.0}", Convert.ToDecimal(theSetting.CurrentValue, ci.NumberFormat));
 
                             if (resultString.Contains(".") == false)
                             {
