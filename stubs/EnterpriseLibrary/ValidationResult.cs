@@ -3,20 +3,17 @@
 namespace Microsoft.Practices.EnterpriseLibrary.Validation
 {
     /// <summary>
-    /// One validation failure: its message, the object it concerns, a key, a tag and the validator that found it.
+    /// One validation failure: its message and the key (usually a member name) it concerns.
     /// </summary>
     public class ValidationResult
     {
         /// <summary>
-        /// Creates a validation result keeping the given values.
+        /// Creates a validation result; the target, tag and validator are not read by any caller here.
         /// </summary>
         public ValidationResult(string message, object target, string key, string tag, object validator)
         {
             Message = message;
-            Target = target;
             Key = key;
-            Tag = tag;
-            Validator = validator;
         }
 
         /// <summary>
@@ -25,23 +22,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.Validation
         public string Message { get; }
 
         /// <summary>
-        /// The object that failed validation.
-        /// </summary>
-        public object Target { get; }
-
-        /// <summary>
         /// The key (usually a member name) the failure concerns.
         /// </summary>
         public string Key { get; }
-
-        /// <summary>
-        /// The tag of the failure.
-        /// </summary>
-        public string Tag { get; }
-
-        /// <summary>
-        /// The validator that produced the failure.
-        /// </summary>
-        public object Validator { get; }
     }
 }
