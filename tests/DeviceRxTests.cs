@@ -296,14 +296,16 @@ namespace Encore.BL.TherapyData.Tests
         }
 
         [Fact]
-        public void LoadByPatientID_LegacyPrescription_ConvertedOnlyWhenQueuedAndNotPending()
+        public void LoadByPatientID_NoneOrLegacyPrescription_ConvertedOnlyWhenQueuedAndNotPending()
         {
             TestHost.Reset();
+            DeviceRxBO prescription = new DeviceRxBO();
+            prescription.LoadByPatientID(TestHost.PatientID);
+            Assert.Equal(0, prescription.Data.InteractionID);
+
             DeviceRxData legacy = Cpap().Data;
             legacy.ID = 1;
             Database.DevicePrescriptions.Add(legacy);
-            DeviceRxBO prescription = new DeviceRxBO();
-
             prescription.LoadByPatientID(TestHost.PatientID);
             Assert.Equal(0, prescription.Data.InteractionID);
 

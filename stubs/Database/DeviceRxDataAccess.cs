@@ -37,11 +37,11 @@ namespace Encore.DAL.SqlServer
         }
 
         /// <summary>
-        /// Loads the patient's latest prescription.
+        /// Loads the patient's latest prescription, an empty one (InteractionID 0) when the patient has none.
         /// </summary>
         public DeviceRxData LoadByPatientID(int patientID)
         {
-            return Copy(Database.LatestByPatient(Database.DevicePrescriptions, patientID));
+            return Copy(Database.LatestByPatient(Database.DevicePrescriptions, patientID)) ?? new DeviceRxData();
         }
 
         /// <summary>
