@@ -104,7 +104,7 @@ namespace Encore.BL.TherapyData.Tests
 
             Save(Cpap());
 
-            Assert.Equal("A new prescription was created by Clark, Ada.", Assert.Single(Database.Notes).Text);
+            Assert.Equal("Une nouvelle prescription a été créée par Clark, Ada.", Assert.Single(Database.Notes).Text);
             Assert.Equal(culture, CultureInfo.CurrentUICulture);
         }
 
