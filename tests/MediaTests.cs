@@ -74,9 +74,9 @@ namespace Encore.BL.TherapyData.Tests
             }
             DeviceRxBO prescription = TestHost.NewPrescription("BiPAPAutoMSeries", "M123456789", "BilevelTrial", "EPAP", 5m, "IPAP", 10m);
 
-            prescription.GetEncodedSettings(true, MCTransportTypes.SmartCard);
+            List<Setting> settings = prescription.GetEncodedSettings(true, MCTransportTypes.SmartCard);
 
-            Assert.Equal(duration, prescription.Data.DeviceRxSettings[0]["BiLevelTrialDuration"].CurrentValue);
+            Assert.Contains("BiLevelTrialDuration=" + duration, settings[1].Data.Split('\n'));
         }
 
         [Fact]
@@ -109,6 +109,7 @@ namespace Encore.BL.TherapyData.Tests
             Assert.Equal((prescription.Data.ID, PrescriptionTypes.SDCard, "clinician"), Assert.Single(Database.PrescriptionHistory));
             DevicePrescriptionDeliveredEvent delivered = Assert.IsType<DevicePrescriptionDeliveredEvent>(Assert.Single(Database.PublishedEvents));
             Assert.Equal(prescription.Data.InteractionGUID, delivered.InteractionGuid);
+            Assert.Equal(MediaControllerStatus.Success, prescription.SendToMedia(new MediaDescriptor { TransportMedia = MCTransportTypes.SDCard, MediaID = NewCard() }, true));
         }
 
         [Fact]

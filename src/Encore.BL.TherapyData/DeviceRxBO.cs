@@ -382,7 +382,7 @@ namespace Encore.BL.TherapyData
 
         public override List<Setting> GetEncodedSettings(bool keepPrescriptionOnMediaAfterDelivery, MCTransportTypes transportMedia)
         {
-            DeviceRxData tempRxData = this.Data;
+            DeviceRxData tempRxData = this.Data.Clone();
 
             tempRxData.EraseAfterDelivery = !keepPrescriptionOnMediaAfterDelivery;
 

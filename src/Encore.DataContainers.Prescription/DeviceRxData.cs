@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Encore.DataContainers.Prescription
 {
@@ -51,5 +52,17 @@ namespace Encore.DataContainers.Prescription
         /// Gets or sets how the device is supported.
         /// </summary>
         public DeviceSupportType CurrentSupportType { get; set; }
+
+        /// <summary>
+        /// Creates a copy with its own equipment and settings.
+        /// </summary>
+        /// <returns>The copy.</returns>
+        public DeviceRxData Clone()
+        {
+            DeviceRxData copy = (DeviceRxData)MemberwiseClone();
+            copy.Equipment = new EquipmentData { EquipmentType = Equipment.EquipmentType, Description = Equipment.Description, SerialNumber = Equipment.SerialNumber };
+            copy.DeviceRxSettings = DeviceRxSettings.Select(settings => settings.ToDictionary(s => s.Key, s => new DeviceRxSetting(s.Value.ID, s.Value.ValueType, s.Value.CurrentValue))).ToList();
+            return copy;
+        }
     }
 }

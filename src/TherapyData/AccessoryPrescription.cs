@@ -99,7 +99,7 @@ namespace Encore.BL.TherapyData
                 {
                     case DurationTypes.Hours:
                         {
-                            Data.Reminder.DueDate = Data.InteractionTime.AddDays(Data.Reminder.Increment);
+                            Data.Reminder.DueDate = Data.InteractionTime.AddHours(Data.Reminder.Increment);
                         }
                         break;
                     case DurationTypes.Minutes:

@@ -1,7 +1,6 @@
 // Stand-in for the Encore SQL Server data access of device prescriptions: works over Database.DevicePrescriptions and its side tables.
 using System;
 using System.Linq;
-using System.Reflection;
 using Encore.DAL.Interface.Prescription;
 using Encore.DataContainers.Prescription;
 
@@ -58,15 +57,7 @@ namespace Encore.DAL.SqlServer
         /// </summary>
         internal static DeviceRxData Copy(DeviceRxData data)
         {
-            if (data == null)
-            {
-                return null;
-            }
-
-            DeviceRxData copy = (DeviceRxData)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(data, null);
-            copy.Equipment = new EquipmentData { EquipmentType = data.Equipment.EquipmentType, Description = data.Equipment.Description, SerialNumber = data.Equipment.SerialNumber };
-            copy.DeviceRxSettings = data.DeviceRxSettings.Select(settings => settings.ToDictionary(s => s.Key, s => new DeviceRxSetting(s.Value.ID, s.Value.ValueType, s.Value.CurrentValue))).ToList();
-            return copy;
+            return data?.Clone();
         }
 
         /// <summary>
