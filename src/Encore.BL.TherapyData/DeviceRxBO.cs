@@ -1065,7 +1065,7 @@ namespace Encore.BL.TherapyData
                                 resultString = resultString + ".0";
                             }
 
-                            charsOfString = System.Text.Encoding.ASCII.GetBytes(resultString.ToString(ci.NumberFormat));
+                            charsOfString = System.Text.Encoding.ASCII.GetBytes(resultString);
                         }
                         else
                         {
@@ -1370,12 +1370,12 @@ namespace Encore.BL.TherapyData
                     if (patient.SleepDoc.AssociatedPerson.IsRegistered && om.GetOfficeIdByPersonId(currentEncorePrincipal.EncoreIdentity.UserId) == om.GetOfficeIdByPersonId(patient.SleepDoc.AssociatedPerson.Id))
                     {
                         PhysicianNote subscriberNote = new PhysicianNote(currentEncorePrincipal.EncoreIdentity.UserId, NoteType.Clinical, noteText, this.Data.PatientID);
-                        pf.AddNote((Note)subscriberNote);
+                        pf.AddNote(subscriberNote);
                     }
                     else
                     {
                         ClinicianNote clinicianNote = new ClinicianNote(currentEncorePrincipal.EncoreIdentity.UserId, NoteType.ClinicalCare, noteText, this.Data.PatientID);
-                        pf.AddNote((Note)clinicianNote);
+                        pf.AddNote(clinicianNote);
                     }
 
                     // Create the notification for Rx has been modified
@@ -1465,8 +1465,8 @@ namespace Encore.BL.TherapyData
         private void FixHeatedTubeSettingChanges()
         {
             string device = this.Data.Device;
-            string mode = ((object)this.Data.DeviceRxSettings[0]["Mode"].CurrentValue).ToString();
-            string modeAttribute = ((object)this.Data.DeviceRxSettings[0]["ModeAttribute"].CurrentValue).ToString();
+            string mode = this.Data.DeviceRxSettings[0]["Mode"].CurrentValue.ToString();
+            string modeAttribute = this.Data.DeviceRxSettings[0]["ModeAttribute"].CurrentValue.ToString();
             string circuitType = this.Data.CircuitType;
 
             // Save the current prescription settings that get lost
@@ -1481,8 +1481,8 @@ namespace Encore.BL.TherapyData
             this.Data = deviceDefinitionParser.GetDevicePrescriptionSettingsOnly();
 
             // Since the code that fixes the prescription doesn't modify the UI attributes, for existing prescriptions insert the mode back in the settings dictionary so that the history viewer works
-            ((ICollection<KeyValuePair<string, DeviceRxSetting>>)this.Data.DeviceRxSettings[0]).Add(new KeyValuePair<string, DeviceRxSetting>("Mode", new DeviceRxSetting("Mode", typeof(string), mode)));
-            ((ICollection<KeyValuePair<string, DeviceRxSetting>>)this.Data.DeviceRxSettings[0]).Add(new KeyValuePair<string, DeviceRxSetting>("ModeAttribute", new DeviceRxSetting("ModeAttribute", typeof(string), modeAttribute)));
+            this.Data.DeviceRxSettings[0].Add("Mode", new DeviceRxSetting("Mode", typeof(string), mode));
+            this.Data.DeviceRxSettings[0].Add("ModeAttribute", new DeviceRxSetting("ModeAttribute", typeof(string), modeAttribute));
 
             // Fill back in the other prescription settings
             this.Data.PatientID = patientId;

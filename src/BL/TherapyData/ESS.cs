@@ -93,8 +93,7 @@ namespace Encore.BL.TherapyData
         private int CalculateScore()
         {
             int score = 0;
-            QuestionnaireData questionnaire = (Data as QuestionnaireData);
-            foreach (Question q in questionnaire.Questions)
+            foreach (Question q in Data.Questions)
             {
                 score += q.Answer;
             }

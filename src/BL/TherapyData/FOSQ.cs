@@ -118,8 +118,7 @@ namespace Encore.BL.TherapyData
             numOfActivityLevel = 0;
             if (IsValid)
             {
-                FOSQData questionnaire = (Data as FOSQData);
-                foreach (Question q in questionnaire.Questions)
+                foreach (Question q in Data.Questions)
                 {
                     switch (q.QuestionNumber)
                     {
@@ -154,8 +153,7 @@ namespace Encore.BL.TherapyData
             numOfVigilance = 0;
             if (IsValid)
             {
-                FOSQData questionnaire = (Data as FOSQData);
-                foreach (Question q in questionnaire.Questions)
+                foreach (Question q in Data.Questions)
                 {
                     switch (q.QuestionNumber)
                     {
@@ -188,8 +186,7 @@ namespace Encore.BL.TherapyData
             numOfIntimacy = 0;
             if (IsValid)
             {
-                FOSQData questionnaire = (Data as FOSQData);
-                foreach (Question q in questionnaire.Questions)
+                foreach (Question q in Data.Questions)
                 {
                     switch (q.QuestionNumber)
                     {
@@ -219,8 +216,7 @@ namespace Encore.BL.TherapyData
             numOfGeneralProductivity = 0;
             if (IsValid)
             {
-                FOSQData questionnaire = (Data as FOSQData);
-                foreach (Question q in questionnaire.Questions)
+                foreach (Question q in Data.Questions)
                 {
                     switch (q.QuestionNumber)
                     {
@@ -254,8 +250,7 @@ namespace Encore.BL.TherapyData
             numOfSocialOutcome = 0;
             if (IsValid)
             {
-                FOSQData questionnaire = (Data as FOSQData);
-                foreach (Question q in questionnaire.Questions)
+                foreach (Question q in Data.Questions)
                 {
                     switch (q.QuestionNumber)
                     {
