@@ -321,27 +321,27 @@ namespace Encore.BL.TherapyData
         private double CalculateScore()
         {
             double score = 0;
-            int numQuestions = 0;
+            int numOfCategories = 0;
 
             CalculateActivityLevel();
             if (numOfActivityLevel > 0)
             {
                 score = ActivityLevel;
-                numQuestions++;
+                numOfCategories++;
             }
 
             CalculateVigilance();
             if (numOfVigilance > 0)
             {
                 score += Vigilance;
-                numQuestions++;
+                numOfCategories++;
             }
 
             CalculateIntimacy();
             if (numOfIntimacy > 0)
             {
                 score += Intimacy;
-                numQuestions++;
+                numOfCategories++;
 
             }
 
@@ -349,23 +349,23 @@ namespace Encore.BL.TherapyData
             if (numOfGeneralProductivity > 0)
             {
                 score += GeneralProductivity;
-                numQuestions++;
+                numOfCategories++;
             }
 
             CalculateSocialOutcome();
             if (numOfSocialOutcome > 0)
             {
                 score += SocialOutcome;
-                numQuestions++;
+                numOfCategories++;
             }
 
-            if (numQuestions == 0)
+            if (numOfCategories == 0)
             {
                 score = 0;
             }
-            else if (numQuestions < 5)
+            else if (numOfCategories < 5)
             {
-                score = score / numQuestions * 5;
+                score = score / numOfCategories * 5;
             }
             Data.Score = Convert.ToDouble(score.ToString("N"));
             return Data.Score;
